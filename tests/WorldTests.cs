@@ -58,9 +58,10 @@ public class WorldTests : SceneTest {
         scene.Coins.ForEach(c => c.SetActive(true));
         Assert.Null(scene.pool.GetPooledObject(scene.coin));
 
-        GameObject.Destroy(scene.Coins[0]);
-        scene.Coins[1].SetActive(false);
-        GameObject kept = scene.Coins[1];
+        GameObject destroyed = scene.Coins[0], kept = scene.Coins[1];
+        destroyed.SetActive(false);
+        GameObject.Destroy(destroyed);
+        kept.SetActive(false);
         Engine.EndFrame(0f);
         Assert.Same(kept, scene.pool.GetPooledObject(scene.coin));
     }
