@@ -57,8 +57,8 @@ bool Act(string action, string arg) {
             }
             Console.WriteLine(coin == null ? "no coin" : $"coin {scene.Coins.IndexOf(coin) + 1} of {scene.Coins.Count} spawned");
             break;
-        case "hit" when Engine.Objects.Any(o => o.name == arg && o.GetComponent<RCGBlock>()):
-            Engine.Objects.First(o => o.name == arg).SendMessage("OnTriggerEnter", scene.player);
+        case "hit" when Engine.Objects.FirstOrDefault(o => o.name == arg && o.GetComponent<RCGBlock>()) is GameObject block:
+            block.SendMessage("OnTriggerEnter", scene.player);
             break;
         case "fog":
             List<Collider> passed = scene.Coins.Where(c => c.activeInHierarchy).Select(c => c.GetComponent<Collider>()).ToList();
@@ -91,8 +91,7 @@ void Show() {
     Console.WriteLine($"save panel {(cloud.cloudSaveGO.activeSelf ? "open" : "closed")}: '{cloud.savingPromptLabel.text}', message '{cloud.messageLabel.text.Replace("\n", " ")}', confirm {OnOff(cloud.confirmBtn)}, cancel {OnOff(cloud.cancelBtn)}");
     Console.WriteLine("shop preview: " + string.Join(", ", scene.preview.monster.Where(m => m.activeSelf).Select(m => m.name)));
     Console.WriteLine("pool: " + string.Join(", ", scene.Coins.Select(c => c.name + (c.activeSelf ? " active" : " inactive"))));
-    Animation rockAnimation = scene.rock ? scene.rock.GetComponent<Animation>() : null;
-    string rock = scene.rock ? "Rock" + (rockAnimation.IsPlaying("RockHit") ? " playing RockHit" : string.Empty) : "Rock destroyed";
+    string rock = !scene.rock ? "Rock destroyed" : scene.rock.GetComponent<Animation>().IsPlaying("RockHit") ? "Rock playing RockHit" : "Rock";
     IEnumerable<string> debris = Engine.Objects.Where(o => o.name == "RockDebris(Clone)").Select(o => ", " + o.name + " at " + o.transform.position);
     Console.WriteLine($"blocks: {rock}{string.Concat(debris)}, DeathFog; lane {(scene.lane ? "present" : "gone")}");
 }
