@@ -109,11 +109,11 @@ public class CloudSaveManager : MonoBehaviour {
                         _playerData =  JsonConvert.DeserializeObject<PlayerDataModel>(jsonText);
                         if (_playerData != null) {
                             // New total is the cloud total plus unsaved local seconds, e.g. 500 +
-                            // 80 = 580. With no local key, the current session length is used.
-                            saveGameOpened(openStatus, game, _playerData.totalGameTime + PlayerPrefs.GetInt(playerTotalTimePlayed, (int)Time.realtimeSinceStartup));
+                            // 80 = 580. With no local key, none are unsaved yet: quit adds the session.
+                            saveGameOpened(openStatus, game, _playerData.totalGameTime + PlayerPrefs.GetInt(playerTotalTimePlayed, 0));
                         } else {
                             // An empty file deserialises to null, so only local time counts.
-                            saveGameOpened(openStatus, game, PlayerPrefs.GetInt(playerTotalTimePlayed, (int)Time.realtimeSinceStartup));
+                            saveGameOpened(openStatus, game, PlayerPrefs.GetInt(playerTotalTimePlayed, 0));
                         }
                     } else {
                         savingPromptLabel.text = "game saving failed!";
@@ -123,7 +123,7 @@ public class CloudSaveManager : MonoBehaviour {
                         confirmBtn.SetActive(false);
 
                         StopCoroutine("delaySavePromptClose");
-                        StartCoroutine(delaySavePromptClose());
+                        StartCoroutine("delaySavePromptClose");
                     }
 
                 }
@@ -136,7 +136,7 @@ public class CloudSaveManager : MonoBehaviour {
             confirmBtn.SetActive(false);
 
             StopCoroutine("delaySavePromptClose");
-            StartCoroutine(delaySavePromptClose());
+            StartCoroutine("delaySavePromptClose");
         }
     }
 
@@ -192,7 +192,7 @@ public class CloudSaveManager : MonoBehaviour {
                     confirmBtn.SetActive(false);
 
                     StopCoroutine("delaySavePromptClose");
-                    StartCoroutine(delaySavePromptClose());
+                    StartCoroutine("delaySavePromptClose");
                 }
             );
 
@@ -205,7 +205,7 @@ public class CloudSaveManager : MonoBehaviour {
             confirmBtn.SetActive(false);
 
             StopCoroutine("delaySavePromptClose");
-            StartCoroutine(delaySavePromptClose());
+            StartCoroutine("delaySavePromptClose");
         }
     }
 
@@ -219,6 +219,7 @@ public class CloudSaveManager : MonoBehaviour {
             "Select saved game",
             (status, game) => {
                 if (status == SelectUIStatus.SavedGameSelected) {
+                    StopCoroutine("delaySavePromptClose");
                     cloudSaveGO.SetActive(true);
                     savingPromptLabel.text = "loading save...";
                     messageLabel.text = string.Empty;
@@ -240,6 +241,13 @@ public class CloudSaveManager : MonoBehaviour {
 
                                         string jsonText = System.Text.Encoding.Unicode.GetString(data);
                                         _playerData = JsonConvert.DeserializeObject<PlayerDataModel>(jsonText);
+                                        if (_playerData == null) {
+                                            // An empty file deserialises to null: nothing to load.
+                                            messageLabel.text = "save file is empty";
+                                            cancelBtn.SetActive(true);
+                                            confirmBtn.SetActive(false);
+                                            return;
+                                        }
 
                                         string messageDetails = "load save file?\n\n";
                                         messageDetails += "coins: " + _playerData.totalCoins + "\n\n";
@@ -299,7 +307,8 @@ public class CloudSaveManager : MonoBehaviour {
             PlayerPrefs.SetInt(coinsPlayerPrefs, _playerData.totalCoins);
             PlayerPrefs.SetInt(coinsPlayerHighScore, _playerData.highScoreCoins);
             PlayerPrefs.SetInt(distancePlayerHighScore, _playerData.highScoreDistance);
-            PlayerPrefs.SetInt(playerTotalTimePlayed, _playerData.totalGameTime);
+            // The loaded total is already in the cloud, so no local seconds are left unsaved.
+            PlayerPrefs.SetInt(playerTotalTimePlayed, 0);
 
             for (int i = 0; i < _playerData.unlockedMonsters.Length; i++) {
                 PlayerPrefs.SetInt(monsterPrefs[i], _playerData.unlockedMonsters[i]);

@@ -74,7 +74,20 @@ public class CloudSaveTests : SceneTest {
         cloud.ConfirmLoad();
         Assert.Equal(120, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(1, PlayerPrefs.GetInt("CS_Monster_dragon"));
-        Assert.Equal(30, PlayerPrefs.GetInt("CS_Game_TotalTimePlayed"));
+
+        cloud.SaveToCloud();
+        Assert.Equal(30, Saved.totalGameTime);
+    }
+
+    [Fact]
+    public void LoadOfAnEmptySaveOffersOnlyCancel() {
+        File.WriteAllBytes(SavePath, new byte[0]);
+        CloudSaveManager cloud = StartWithProgress();
+        cloud.LoadSaveFromCloud();
+        cloud.ConfirmLoad();
+
+        Assert.True(cloud.cancelBtn.activeSelf && !cloud.confirmBtn.activeSelf);
+        Assert.Equal(120, PlayerPrefs.GetInt("Coins"));
     }
 
     [Fact]

@@ -2,6 +2,7 @@
 // Collider, Light, Animation and AudioSource (whose speaker is a line on standard output).
 using System;
 using System.Collections;
+using System.Reflection;
 
 namespace UnityEngine {
     public class Component : Object {
@@ -23,6 +24,12 @@ namespace UnityEngine {
             Coroutine coroutine = new Coroutine(this, routine);
             coroutine.Step();
             return coroutine;
+        }
+
+        /// <summary>Starts this behaviour's iterator method of that name, public or private.</summary>
+        public Coroutine StartCoroutine(string methodName) {
+            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
 
         /// <summary>Stops this behaviour's coroutines made by the named iterator method.</summary>
