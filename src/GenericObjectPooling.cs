@@ -25,7 +25,7 @@ public class GenericObjectPooling : MonoBehaviour {
 
 			for(int j = 0; j < pooledAmount[i]; j++)
 			{
-				GameObject go = (GameObject)GameObject.Instantiate(objectToPool[i]) as GameObject;
+				GameObject go = GameObject.Instantiate(objectToPool[i]);
 				go.SetActive(false);
 				pooledList[i].Add(go);
 			}
@@ -69,7 +69,7 @@ public class GenericObjectPooling : MonoBehaviour {
 		}
 	// A new instance is returned inactive; the caller activates it.
 	if(allowGrow){
-			GameObject go = (GameObject) GameObject.Instantiate(objectToPool[index]) as GameObject;
+			GameObject go = GameObject.Instantiate(objectToPool[index]);
 			go.SetActive(false);
 			pooledList[index].Add(go);
 			return go;
