@@ -43,10 +43,9 @@ namespace RoadCrossing
             {
                 return;
             }
-            RoadCrossing.Types.TouchFunction[] touchFunctionArray = this.touchFunctions;
-            for (int i = 0; i < touchFunctionArray.GetLength(0); i++)
+            for (int i = 0; i < this.touchFunctions.Length; i++)
             {
-                RoadCrossing.Types.TouchFunction touchFunction = touchFunctionArray[i];
+                RoadCrossing.Types.TouchFunction touchFunction = this.touchFunctions[i];
                 // Entries with an empty tag or function name are skipped.
                 if (touchFunction.targetTag != string.Empty && touchFunction.functionName != string.Empty)
                 {
