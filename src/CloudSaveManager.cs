@@ -163,14 +163,14 @@ public class CloudSaveManager : MonoBehaviour {
             Debug.Log(jsonText);
 
             // The description shows the local save time rather than a device name.
-            string deviceName = "Modified data at: " + System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
+            string description = "Modified data at: " + System.DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
             // Seconds as a played-time span, e.g. 580 becomes 9:40; conflict resolution compares
             // this value.
             TimeSpan ts = TimeSpan.FromSeconds(TotalPlayedTime);
 
             SavedGameMetadataUpdate.Builder builder;
             builder = new SavedGameMetadataUpdate.Builder();
-            builder = builder.WithUpdatedPlayedTime(ts).WithUpdatedDescription(deviceName);
+            builder = builder.WithUpdatedPlayedTime(ts).WithUpdatedDescription(description);
             byte[] savedData = Encoding.Unicode.GetBytes(jsonText);
 
             SavedGameMetadataUpdate updatedMetadata = builder.Build();
